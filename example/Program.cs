@@ -127,7 +127,7 @@ public static class Program {
 			default:
 				throw new FormatException ();
 			}
-		} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) {
+		} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException) {
 			Console.WriteLine ("unknown command: " + line);
 		} catch (TargetInvocationException e) {
 			Console.Error.WriteLine (e.InnerException);

@@ -58,6 +58,7 @@ public class JobTests {
 	[Fact]
 	public void Mode () {
 		Run ("click tiltControl");
+		Assert.Equal (Color.green, Find ("tiltBtn").GetComponent<Image> ().color);
 		Assert.Equal ("tilt", PlayerPrefs.GetString ("mode"));
 		Assert.Equal ("false", PlayerPrefs.GetString ("firstTimePlay"));
 		Run ("click steeringControl");
@@ -77,18 +78,6 @@ public class JobTests {
 		Run ("click soundOffButton");
 		Assert.True (Shown ("soundOn") && !Shown ("soundOff"));
 		Assert.Equal (1, AudioListener.volume);
-	}
-
-	[Fact]
-	public void Levels () {
-		PlayerPrefs.SetInt ("levelComplete", 2);
-		Program.Register ();
-		Assert.False (Shown ("lockButton2"));
-		Assert.True (Shown ("lockButton3"));
-		Run ("click level2_Button");
-		Assert.True (Shown ("loadingImage"));
-		Run ("wait 0.05");
-		Assert.Equal (3, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -319,8 +308,9 @@ public class JobTests {
 		Assert.Equal (5, PlayerPrefs.GetInt ("levelComplete"));
 	}
 
+	// Lock N hides once levelComplete is above N - 1, at each edge.
 	[Fact]
-	public void UnlockThresholdsAndLevelButtons () {
+	public void Levels () {
 		for (int complete = 1; complete <= 10; complete++) {
 			PlayerPrefs.SetInt ("levelComplete", complete);
 			Program.Register ();
@@ -328,7 +318,9 @@ public class JobTests {
 				Assert.Equal (complete <= n - 1, Shown ("lockButton" + n));
 		}
 		for (int n = 1; n <= 10; n++) {
-			Run ("click level" + n + "_Button", "wait 0.05");
+			Run ("click level" + n + "_Button");
+			Assert.True (Shown ("loadingImage"));
+			Run ("wait 0.05");
 			Assert.Equal (n + 1, Application.loadedLevel);
 			Run ("click homeButton", "wait 0.05");
 		}
