@@ -71,6 +71,7 @@ public class JobTests {
 		Assert.Equal (0, AudioListener.volume);
 		Assert.True (Shown ("soundOff") && !Shown ("soundOn"));
 		AudioListener.volume = 1;
+		// Read the saved file again, as a new run would.
 		PlayerPrefs.path = PlayerPrefs.path;
 		Program.Register ();
 		Assert.True (Shown ("soundOff") && !Shown ("soundOn"));
