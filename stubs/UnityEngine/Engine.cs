@@ -26,7 +26,7 @@ namespace UnityEngine {
 		// Start once on each behaviour that has not started; any other message only on those that have.
 		static void Each (string message) {
 			foreach (MonoBehaviour b in objects.SelectMany (o => o.GetComponents<MonoBehaviour> ()).ToList ()) {
-				if (!b.gameObject.activeSelf || !b.enabled || b.gameObject.destroyed || b.started != (message != "Start"))
+				if (!b.gameObject.activeSelf || !b.enabled || b.started != (message != "Start"))
 					continue;
 				b.started = true;
 				Send (b, message);

@@ -43,7 +43,7 @@ namespace UnityEngine {
 		}
 
 		public static GameObject Find (string name) {
-			return Engine.objects.Find (o => o.activeSelf && !o.destroyed && o.name == name);
+			return Engine.objects.Find (o => o.activeSelf && o.name == name);
 		}
 	}
 
