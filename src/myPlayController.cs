@@ -72,8 +72,8 @@ public class myPlayController : MonoBehaviour {
 		timerText.text = "" +levelTime;
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			isPause = !isPause;
-						// When pause cannot open, because a dialog already fired or the game is
-						// unpausing, Escape resumes instead.
+						// When pause cannot open, because the game is unpausing, Escape resumes instead;
+						// over the game-over or level-complete dialog it does nothing.
 						if (isPause && firstTimeAd) {
 							controllerDg.SetActive(false);
 							pauseDg.SetActive(true);
@@ -82,7 +82,7 @@ public class myPlayController : MonoBehaviour {
 							AdsManager.Instance.ShowStartApp();
 			
 							
-				} else {
+				} else if (!myCar.isGameOver && !myCar.isLevelComplete) {
 						resumeButton ();
 				}	
 						

@@ -131,7 +131,9 @@ public class JobTests {
 		Run ("wait 119");
 		Assert.True (Shown ("gameOverDg"));
 		Assert.Equal (0, Time.timeScale);
-		Assert.Contains ("ad: heyzap", Run ());
+		// Back over the game-over dialog neither resumes the game nor shows the dialog's ad again.
+		Run ("key escape", "wait 0.05");
+		Assert.Single (Run ().Split ("ad: heyzap").Skip (1));
 	}
 
 	[Fact]

@@ -60,19 +60,25 @@ namespace EVP
 	 VehicleStandardInput.steerInput = returningvalue;
       if (wheelBeingHeld)
       {
-        // If the held finger is absent from Input.touches, the position stays at zero and the
-        // angle is measured toward the screen corner.
         Vector2 pointerPosition = Vector2.zero;
+        bool touchFound = false;
         foreach (Touch touch in Input.touches)
         {
           if (touch.fingerId == touchId)
           {
             pointerPosition = touch.position;
+            touchFound = true;
             if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
             {
               wheelBeingHeld = false;
             }
           }
+        }
+        // A finger gone from Input.touches without Ended or Canceled lets go of the wheel.
+        if (!touchFound)
+        {
+          wheelBeingHeld = false;
+          return;
         }
 		// Vector2.Angle is unsigned (0..180), so which side of the center the finger is on sets
 		// the sign below.
