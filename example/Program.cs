@@ -92,33 +92,33 @@ public static class Program {
 	}
 
 	public static void Do (string line) {
-		string[] w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		try {
-			switch (w.Length == 0 ? "" : w[0]) {
+			switch (words.Length == 0 ? "" : words[0]) {
 			case "":
 				break;
 			case "click":
 				MethodInfo button = null;
-				MonoBehaviour owner = Engine.objects.SelectMany (o => o.GetComponents<MonoBehaviour> ()).FirstOrDefault (b => (button = b.GetType ().GetMethod (w[1], Type.EmptyTypes)) != null);
+				MonoBehaviour owner = Engine.objects.SelectMany (o => o.GetComponents<MonoBehaviour> ()).FirstOrDefault (b => (button = b.GetType ().GetMethod (words[1], Type.EmptyTypes)) != null);
 				if (owner == null)
-					Console.WriteLine ("no button " + w[1]);
+					Console.WriteLine ("no button " + words[1]);
 				else
 					button.Invoke (owner, null);
 				break;
-			case "key" when w[1] == "escape":
+			case "key" when words[1] == "escape":
 				Input.PressKey (KeyCode.Escape);
 				break;
 			case "touch":
-				Input.SetTouch (int.Parse (w[1]), new Vector2 (float.Parse (w[2]), float.Parse (w[3])), Enum.Parse<TouchPhase> (w[4], true));
+				Input.SetTouch (int.Parse (words[1]), new Vector2 (float.Parse (words[2]), float.Parse (words[3])), Enum.Parse<TouchPhase> (words[4], true));
 				break;
 			case "tilt":
-				Input.acceleration = new Vector3 (float.Parse (w[1]), 0, 0);
+				Input.acceleration = new Vector3 (float.Parse (words[1]), 0, 0);
 				break;
 			case "roll":
-				Engine.objects.Find (o => o.name == "Player").transform.eulerAngles += new Vector3 (0, 0, float.Parse (w[1]));
+				Engine.objects.Find (o => o.name == "Player").transform.eulerAngles += new Vector3 (0, 0, float.Parse (words[1]));
 				break;
 			case "wait":
-				for (int i = (int)Math.Round (float.Parse (w[1]) * 60); i > 0 && Application.isPlaying; i--)
+				for (int i = (int)Math.Round (float.Parse (words[1]) * 60); i > 0 && Application.isPlaying; i--)
 					Engine.Frame (1 / 60f);
 				break;
 			case "show":
