@@ -66,7 +66,6 @@ namespace UnityEngine {
 			destroys.Clear ();
 
 			if (Application.pendingLevel > 0) {
-				objects.ForEach (o => o.destroyed = true);
 				objects.Clear ();
 				invokes.Clear ();
 				touching.Clear ();
